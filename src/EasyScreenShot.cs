@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+public class EasyScreenShot : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Middle mouse button saves a screenshot named by the current Unix time in milliseconds.
+        if (Input.GetMouseButtonDown(2))
+        {
+            Log.i("ScreenCapture");
+            ScreenCapture.CaptureScreenshot(getTimestamp() + ".png");
+            //capture screenshot
+        }
+    }
+
+    /// <summary>
+    /// Milliseconds since 1970-01-01 UTC.
+    /// </summary>
+    public static long getTimestamp()
+    {
+        long t = (long)DateTime.UtcNow.Subtract(
+          new System.DateTime(1970, 1, 1)).TotalMilliseconds;
+        return t;
+    }
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class RatingPlugins : MonoBehaviour
+{
+    private static RatingPlugins _instance;
+    public static RatingPlugins Instance
+    {
+        get
+        {
+            return _instance;
+        }
+    }
+    /// <summary>
+    /// Creates the persistent rating object before the first scene loads. It requires a
+    /// RatingCanvas prefab under Resources.
+    /// </summary>
+    [RuntimeInitializeOnLoadMethod]
+    static void InitRatingPlugins()
+    {
+        GameObject RatingObj = new GameObject();
+        DontDestroyOnLoad(RatingObj);
+        RatingObj.name = "RatingPlugins";
+        _instance = RatingObj.AddComponent<RatingPlugins>();
+        _instance.ratingCanvas = Instantiate(Resources.Load<GameObject>("RatingCanvas"));
+        _instance.ratingCanvas.transform.SetParent(RatingObj.transform);
+    }
+    public GameObject ratingCanvas;
+
+    public OnRatingPanelCloseClick closeClick;
+
+    public int grade; //最终评分
+
+    void Awake()
+    {
+
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    public void DisableRating()
+    {
+        // Copies the grade and runs closeClick before hiding the canvas.
+        grade = RatingPanelManager.Instance.grade;
+        if (closeClick != null)
+        {
+            closeClick();
+        }
+        ratingCanvas.SetActive(false);
+    }
+
+    public void ShowRating()
+    {
+        ratingCanvas.SetActive(true);
+    }
+}

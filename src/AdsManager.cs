@@ -18,6 +18,18 @@ public class AdsManager : MonoBehaviour
         DontDestroyOnLoad(a);
     }
 
+    /// <summary>
+    /// Registers the app id and the ad units of AdsHelper once, after the first scene loads.
+    /// </summary>
+    [RuntimeInitializeOnLoadMethod]
+    static void InitAdsManager()
+    {
+        instance.init(AdsHelper.ADMOB_APP_ID);
+        instance.initBanner(AdsHelper.ADMOB_BANNER_ID);
+        instance.addInterstitialId(AdsHelper.ADMOB_INTERSTITIAL_ID);
+        instance.addRewardedVideoId(AdsHelper.ADMOB_REWARDVIDEO_ID);
+    }
+
     public static AdsManager instance = null;
     /// <summary>
     /// Keyed by ad unit id, with one ad object per id.

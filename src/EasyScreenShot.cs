@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 public class EasyScreenShot : MonoBehaviour
@@ -30,5 +31,15 @@ public class EasyScreenShot : MonoBehaviour
         long t = (long)DateTime.UtcNow.Subtract(
           new System.DateTime(1970, 1, 1)).TotalMilliseconds;
         return t;
+    }
+
+    /// <summary>
+    /// Saves the level's screenshot as a PNG where GameDataManager.getLevelSprite reads it.
+    /// </summary>
+    public void zipAndSave(int level, Texture2D tex)
+    {
+        string folder = Application.persistentDataPath + UIConst.SCREENSHOTFOLDER;
+        Directory.CreateDirectory(folder);
+        File.WriteAllBytes(folder + "Level_" + level + ".png", tex.EncodeToPNG());
     }
 }

@@ -131,9 +131,9 @@ public class GameUIController : MonoBehaviour {
             return;
         }
 
-        // Passes the raw int usedInk, not a fraction, so any ink of 1 or more gives a value below
-        // 0.66 and counts as 1 star here.
-        if (InkHelper.usedInkToStars(GameController.instance.inkController.usedInk) == 3)
+        // Stars come from the used fraction, rounded as in showWinDialog, so 3-star wins count.
+        var usedInk = (float)Math.Round(inkController.usedInk * 1f / inkController.limitInk, 2);
+        if (InkHelper.usedInkToStars(usedInk) == 3)
         {
             GameDataManager.instance.set3StarCountSinceLastRate(
                 GameDataManager.instance.get3StarCountSinceLastRate() + 1);

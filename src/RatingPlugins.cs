@@ -26,7 +26,7 @@ public class RatingPlugins : MonoBehaviour
     }
     public GameObject ratingCanvas;
 
-    public OnRatingPanelCloseClick closeClick;
+    public OnRatingClose closeClick;
 
     public int grade; //最终评分
 

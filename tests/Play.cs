@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the example's own scenes in-process and runs its commands, capturing what they print.</summary>
+static class Play
+{
+    static bool registered;
+
+    public static void Start(string scene = "Start", int level = 0)
+    {
+        if (!registered)
+        {
+            Program.Register();
+            registered = true;
+        }
+        PlayerPrefs.DeleteAll();
+        if (level > 0)
+        {
+            PlayerPrefs.SetInt("LevelInGame", level);
+        }
+        Application.isEditor = false;
+        Application.isPlaying = true;
+        MobileAds.noFill = false;
+        GameController.retryCount = 0;
+        GameController.tutorialShowLevelIndex = -1;
+        RatingPlugins.Instance?.ratingCanvas.SetActive(false);
+        Host.Start(scene);
+        Host.Frame();
+        Host.Frame();
+    }
+
+    public static string Run(params string[] lines)
+    {
+        var old = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            foreach (var line in lines)
+            {
+                Program.Run(line);
+            }
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return output.ToString();
+    }
+
+    public static GameObject Find(string name) { return GameObject.Find(name); }
+    public static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+}

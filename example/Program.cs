@@ -23,14 +23,8 @@ public static class Program
 
     public static void Main(string[] args)
     {
+        // The screen comes from -screen-width N -screen-height N, which the engine stand-in reads itself.
         CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-        int width = Screen.width, height = Screen.height;
-        for (int i = 0; i + 1 < args.Length; i++)
-        {
-            if (args[i] == "-screen-width") width = int.Parse(args[i + 1]);
-            if (args[i] == "-screen-height") height = int.Parse(args[i + 1]);
-        }
-        Host.SetScreen(width, height);
         Register();
         Host.Start("Start");
         Host.Frame(); // the first frame is on screen before any input

@@ -113,7 +113,7 @@ public class GameSceneTests
         PlayerPrefs.SetInt("Rate3StarCountSinceLastRate", threeStarWins);
         PlayerPrefs.SetString("LastRateDate", "20000101");
         PlayerPrefs.SetInt("NeedRate", needRate);
-        Play.Run("hit Character Target", "wait 1.1");
+        Play.Run("down 300 900", "move 500 900", "up 500 900", "hit Character Target", "wait 1.1");
         Assert.Equal(prompt, Play.Find("RatingCanvas(Clone)") != null);
         Assert.Null(Play.Find("RateBg"));
     }

@@ -489,14 +489,12 @@ namespace UnityEngine
 
         static void set(string key, object value)
         {
-            if (value == null)
-            {
-                values.Remove(key);
-            }
-            else
-            {
-                values[key] = value;
-            }
+            values[key] = value;
+            save();
+        }
+
+        static void save()
+        {
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(file, values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : p.Value is float ? "float" : "string")
                 + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
@@ -510,12 +508,17 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { set(key, value); }
         public static void SetFloat(string key, float value) { set(key, value); }
         public static void SetString(string key, string value) { set(key, value); }
-        public static void DeleteKey(string key) { set(key, null); }
+
+        public static void DeleteKey(string key)
+        {
+            values.Remove(key);
+            save();
+        }
 
         public static void DeleteAll()
         {
             values.Clear();
-            set("", null);
+            save();
         }
     }
 

@@ -124,7 +124,6 @@ namespace UnityEngine
         Vector3[] points = { Vector3.zero, new Vector3(0, 0, 1) };
         public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, points, Math.Min(positions.Length, points.Length));
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     // Nothing is animated: Play records the state it was asked for.

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's UI (UnityEngine.Events, .UI, .EventSystems): events, Text, Slider, Image, Button, EventSystem. Not the real engine.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -46,14 +47,8 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : Behaviour
     {
-        static readonly List<EventSystem> all = new List<EventSystem>();
-        internal override void added() => all.Add(this);
-
-        // The first active and enabled one; destroyed ones are dropped.
-        public static EventSystem current
-        {
-            get { all.RemoveAll(e => e == null); return all.Find(e => e.isActiveAndEnabled); }
-        }
+        // The first active and enabled one, found as Camera.main is.
+        public static EventSystem current => Host.live.OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled);
 
         // Clicks reach the UI as UI clicks from the host, never through the pointer.
         public bool IsPointerOverGameObject() => false;

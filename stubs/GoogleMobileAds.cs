@@ -24,11 +24,7 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     /// <summary>What the three kinds of ad share: LoadAd answers on the next frame (the caller attaches its handlers
     /// after it), IsLoaded holds until the next show, and each event prints.</summary>
@@ -75,12 +71,10 @@ namespace GoogleMobileAds.Api
 
     public class BannerView : Ad
     {
-        public bool visible;
-
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) : base("banner", adUnitId) { }
 
-        public new void Show() { visible = true; Console.WriteLine("[ads] banner shown"); }
-        public void Hide() { visible = false; Console.WriteLine("[ads] banner hidden"); }
+        public new void Show() { Console.WriteLine("[ads] banner shown"); }
+        public void Hide() { Console.WriteLine("[ads] banner hidden"); }
     }
 
     public class InterstitialAd : Ad
@@ -105,7 +99,7 @@ namespace GoogleMobileAds.Api
         protected override void play()
         {
             Raise("started", OnAdStarted, EventArgs.Empty);
-            Raise("rewarded", OnAdRewarded, new Reward { Type = "reward", Amount = 1 });
+            Raise("rewarded", OnAdRewarded, new Reward());
         }
     }
 }

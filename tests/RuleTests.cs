@@ -155,7 +155,7 @@ public class RuleTests
     {
         Play.Start("game", 1);
         var body = Play.Get<Rigidbody2D>("YellowTriangle");
-        float area = 2 * (float)System.Math.Sin(System.Math.PI / 3);
+        float area = 2 * (float)System.Math.Sin(System.Math.PI / 3) * 0.5f * 0.5f;
         Host.Wait(0.1f);
         Assert.Equal(area * Adjustment.instance.yellowObstacleMass, body.mass, 3);
         Assert.Equal(Adjustment.instance.yellowAngularDrag, body.angularDrag);

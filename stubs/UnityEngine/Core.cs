@@ -198,9 +198,7 @@ namespace UnityEngine
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public void SendMessage(string method, object arg = null) { go.SendMessage(method, arg); }
 
         public void SendMessageUpwards(string method, object arg = null)
         {
@@ -277,7 +275,7 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {

@@ -574,14 +574,8 @@ namespace UnityEngine
     public class RenderTexture : Object
     {
         public static RenderTexture active;
-        public int width, height, depth;
 
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            this.depth = depth;
-        }
+        public RenderTexture(int width, int height, int depth) { }
     }
 }
 

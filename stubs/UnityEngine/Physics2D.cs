@@ -90,7 +90,7 @@ namespace UnityEngine
         // While useAutoMass is on, a mass set by hand is ignored, as in Unity.
         public float mass { get => m; set { if (!autoMass) m = value; } }
 
-        // Turning it on sets the mass to the area of the enabled colliders on the object, density 1.
+        // Turning it on sets the mass to the world area of the enabled colliders on the object, density 1.
         public bool useAutoMass
         {
             get => autoMass;
@@ -99,7 +99,8 @@ namespace UnityEngine
                 autoMass = value;
                 if (!value) return;
                 m = 0;
-                foreach (var c in GetComponents<Collider2D>()) if (c.enabled) m += c.area;
+                var s = transform.lossyScale;
+                foreach (var c in GetComponents<Collider2D>()) if (c.enabled) m += c.area * Math.Abs(s.x * s.y);
             }
         }
     }

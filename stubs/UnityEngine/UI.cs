@@ -42,7 +42,6 @@ namespace UnityEngine.EventSystems
     {
         public GameObject pointerEnter;
         public PointerEventData() { }
-        public PointerEventData(EventSystem eventSystem) { }
     }
 
     public class EventSystem : Behaviour

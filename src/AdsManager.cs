@@ -273,9 +273,11 @@ public class AdsManager : MonoBehaviour
     {
         if (onAdsFinishDelegate != null)
         {
-            onAdsFinishDelegate();
-            // Cleared after the call, so one show fires the callback at most once.
+            // Cleared before the call, so one show fires the callback at most once and a show
+            // started by the callback keeps its own.
+            OnAdsFinish finish = onAdsFinishDelegate;
             onAdsFinishDelegate = null;
+            finish();
         }
     }
 }

@@ -13,6 +13,7 @@ public class ColliderToMesh : MonoBehaviour
     public Color color;
     public Material meshRendererMaterial;
     public PolygonCollider2D polygonCollider2D;
+    Mesh mesh;
 
     // Use this for initialization
     void Start()
@@ -47,14 +48,18 @@ public class ColliderToMesh : MonoBehaviour
         Triangulator triangulator = new Triangulator(points);
         int[] triangles = triangulator.Triangulate();
 
-        Mesh mesh = new Mesh();
+        // One Mesh per component, cleared and refilled on each call.
+        if (mesh == null)
+        {
+            mesh = new Mesh();
+        }
+        mesh.Clear();
 
         mesh.vertices = vertices;
         mesh.triangles = triangles;
         mesh.uv = uvs;
         mesh.colors = colors;
 
-        // A new Mesh is created on every call and assigned through .mesh.
         this.GetComponent<MeshFilter>().mesh = mesh;
         this.GetComponent<MeshRenderer>().material = meshRendererMaterial;
     }

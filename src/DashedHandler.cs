@@ -72,9 +72,8 @@ public class DashedHandler : MonoBehaviour
                     Vector2 vectorTemp = (list[i] - lastPoint).normalized;
                     float angleTemp = Mathf.Atan2(vectorTemp.y, vectorTemp.x) * Mathf.Rad2Deg;
 
-                    // Near ±180 degrees the wrapped bounds cross, so this range test can reject
-                    // every candidate and fall back to plain nearest.
-                    if (angleTemp <= fixDegree(angle + 15) && angleTemp >= fixDegree(angle - 15))
+                    // The difference is wrapped, so headings near ±180 degrees match too.
+                    if (Mathf.Abs(fixDegree(angleTemp - angle)) <= 15)
                     {
                         availableList.Add(list[i]);
                     }

@@ -41,8 +41,9 @@ public class InputHelper
         EventSystem current = EventSystem.current;
         if (current != null)
         {
-            // Presses over UI elements are left to the UI and not passed to the game.
-            if (current.IsPointerOverGameObject())
+            // Presses over UI elements are left to the UI and not passed to the game; a release
+            // there still ends a press that began in the game.
+            if (current.IsPointerOverGameObject() && !Input.GetMouseButtonUp(0))
             {
                 return;
             }

@@ -158,14 +158,14 @@ public class Obstacle : MonoBehaviour
                 SpriteRenderer render = gameObject.GetComponent<SpriteRenderer>();
                 render.sprite = customObstacleImg;
                 // The polygon collider is rebuilt only when the sprite changes, so it can follow
-                // the new sprite's outline.
+                // the new sprite's outline; it keeps the physics material.
                 if (preCustomObstacleSprite != render.sprite)
                 {
                     PolygonCollider2D polygonCol = gameObject.GetComponent<PolygonCollider2D>();
                     DestroyImmediate(polygonCol);
                     if (render.sprite != null)
                     {
-                        gameObject.AddComponent<PolygonCollider2D>();
+                        gameObject.AddComponent<PolygonCollider2D>().sharedMaterial = physicsMaterial2D;
                     }
                     preCustomObstacleSprite = render.sprite;
                 }

@@ -20,7 +20,7 @@ public class RatingPanelManager : MonoBehaviour
 
     [Header("评分链接")]
 
-    public string url;
+    public string url = "market://details?id=com.line.physics";
     public OnRatingOkBtnClick ratingBtnClick;
     public OnRatingClose ratingClose;
 
@@ -66,7 +66,7 @@ public class RatingPanelManager : MonoBehaviour
         // Only a five-star grade opens the store page. Any other grade goes only to the callback.
         if (grade == 5)
         {
-            Application.OpenURL("market://details?id=com.line.physics");
+            Application.OpenURL(url);
 
             if (ratingBtnClick != null)
             {

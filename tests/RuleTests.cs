@@ -170,6 +170,7 @@ public class RuleTests
         var go = new GameObject("Obstacle");
         var obstacle = go.AddComponent<Obstacle>();
         obstacle.obstacleType = ObstacleType.Black;
+        obstacle.physicsMaterial2D = new PhysicsMaterial2D();
         Host.Frame();
         obstacle.shape = ObstacleShape.Square;
         Host.Frame();
@@ -190,6 +191,7 @@ public class RuleTests
         obstacle.customObstacleImg = sprite;
         Host.Frame();
         Assert.Equal(outline, go.GetComponent<PolygonCollider2D>().points);
+        Assert.Same(obstacle.physicsMaterial2D, go.GetComponent<PolygonCollider2D>().sharedMaterial);
     }
 
     [Fact]

@@ -103,6 +103,8 @@ namespace UnityEngine
         public int[] triangles;
         public Vector2[] uv;
         public Color[] colors;
+
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
     }
 
     public class Material : Object { }

@@ -78,5 +78,6 @@ namespace UnityEngine
     {
         public const float Rad2Deg = (float)(180 / Math.PI);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Abs(float f) => Math.Abs(f);
     }
 }

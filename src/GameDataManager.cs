@@ -75,9 +75,9 @@ public class GameDataManager : MonoBehaviour
         if (starCount > 0)
         {
             //如果游戏开始会被杀掉那么下次进入这里时截图会不存在，此时还是要显示之前存储在resource的那张图
-            if (File.Exists(Application.persistentDataPath + "/screenshot/Level_" + levelIndex.ToString() + ".png"))
+            if (File.Exists(Application.persistentDataPath + UIConst.SCREENSHOTFOLDER + "Level_" + levelIndex + ".png"))
             {
-                byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + "/screenshot/Level_" + levelIndex.ToString() + ".png");
+                byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + UIConst.SCREENSHOTFOLDER + "Level_" + levelIndex + ".png");
                 Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
                 texture.LoadImage(bytes);
                 return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
@@ -166,8 +166,8 @@ public class GameDataManager : MonoBehaviour
         {
             for (int j = 0; j < chapterAndLevels[i + 1]; j++)
             {
-                // Relies on every chapter holding 10 levels, as the table sets up.
-                int levelIndex = i * 10 + j + 1;
+                // Relies on every chapter holding LEVEL_PER_CHAPTER levels, as the table sets up.
+                int levelIndex = i * UIConst.LEVEL_PER_CHAPTER + j + 1;
                 if (!isLevelFinish(levelIndex))
                 {
                     return i + 1;

@@ -250,8 +250,8 @@ public class GameUIController : MonoBehaviour {
     public void demoOnHomeClick()
     {
         SceneManager.LoadScene("Start");
-        CustomPlayerPrefs.SetInt("CurrentChapterIndex", GameDataManager.instance.getChapterByLevelIndex(GameController.instance.currentLevelIndex));
-        CustomPlayerPrefs.SetInt("LoadStartSceneMode", 2);
+        CustomPlayerPrefs.SetInt(UIConst.CURRENT_CHAPTER_INDEX, GameDataManager.instance.getChapterByLevelIndex(GameController.instance.currentLevelIndex));
+        CustomPlayerPrefs.SetInt(UIConst.LOAD_STARTSCENE_MODE, 2);
         StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("button", 1f);
         GameController.tutorialShowLevelIndex = -1;
     }
@@ -290,8 +290,8 @@ public class GameUIController : MonoBehaviour {
         }
         else
         {
-            CustomPlayerPrefs.SetInt("CurrentChapterIndex", 1);
-            CustomPlayerPrefs.SetInt("LoadStartSceneMode", 1);
+            CustomPlayerPrefs.SetInt(UIConst.CURRENT_CHAPTER_INDEX, 1);
+            CustomPlayerPrefs.SetInt(UIConst.LOAD_STARTSCENE_MODE, 1);
             SceneManager.LoadScene("Start");
         }
     }

@@ -66,7 +66,7 @@ public class Level : MonoBehaviour {
             // 1920, about 4.62.
             float scale = 887f * screenYScale;
 
-            Camera.main.orthographicSize = 5 * (scale / 1920);
+            Camera.main.orthographicSize = cameraSize * (scale / 1920);
 
             Vector2 offset = Vector2.zero;
             if(GlobalConfig.IS_IPHONEX)

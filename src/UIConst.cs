@@ -9,9 +9,6 @@ public class UIConst
 	public const string CURRENT_CHAPTER_INDEX = "CurrentChapterIndex";
 	public const string CURRENT_LEVEL_INDEX = "CurrentLevelIndex";
 
-	/// <summary>
-	/// Same key string that UICanvasManager reads and writes directly.
-	/// </summary>
 	public const string LOAD_STARTSCENE_MODE = "LoadStartSceneMode";
 
 	public const string RATEURL = "market://details?id=APP_PACKAGE_ID";

@@ -59,7 +59,7 @@ namespace StartScene
             levelPageGO = selectedPageGO.transform.GetChild(2).gameObject;
             // Mode 0 is the title page, 1 the chapter list, 2 the level list; unknown values fall
             // back to the title page.
-            switch (CustomPlayerPrefs.GetInt("LoadStartSceneMode",0))
+            switch (CustomPlayerPrefs.GetInt(UIConst.LOAD_STARTSCENE_MODE,0))
             {
                 case 0:
                     startPageGO.SetActive (true);
@@ -91,7 +91,7 @@ namespace StartScene
         private void OnApplicationQuit()
         {
             // Reset so the next cold launch opens on the title page instead of the last list.
-            CustomPlayerPrefs.SetInt("LoadStartSceneMode", 0);
+            CustomPlayerPrefs.SetInt(UIConst.LOAD_STARTSCENE_MODE, 0);
         }
 
         public void ShowStartPage()

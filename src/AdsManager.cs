@@ -13,9 +13,9 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     static AdsManager()
     {
-        GameObject a = new GameObject("AdsManager");
-        instance = a.AddComponent<AdsManager>();
-        DontDestroyOnLoad(a);
+        GameObject obj = new GameObject("AdsManager");
+        instance = obj.AddComponent<AdsManager>();
+        DontDestroyOnLoad(obj);
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ public class AdsManager : MonoBehaviour
             InterstitialAd interstitial = new InterstitialAd(adid);
             interstitials.Add(adid, interstitial);
 
-            interstitial.LoadAd(getInterstitialAdAdRequest());
+            interstitial.LoadAd(getInterstitialAdRequest());
 
             interstitial.OnAdLoaded += (object sender, EventArgs args) =>
             {
@@ -132,7 +132,7 @@ public class AdsManager : MonoBehaviour
             {
                 Log.i("interstitial.OnAdClosed");
                 // Reloads first so the next show has an ad ready, then reports completion.
-                interstitial.LoadAd(getInterstitialAdAdRequest());
+                interstitial.LoadAd(getInterstitialAdRequest());
                 onAdsFinish();
             };
             interstitial.OnAdLeavingApplication += (object sender, EventArgs args) =>
@@ -145,10 +145,10 @@ public class AdsManager : MonoBehaviour
     IEnumerator loadInterstitialAdDelay(float time, InterstitialAd interstitial)
     {
         yield return new WaitForSeconds(time);
-        interstitial.LoadAd(getInterstitialAdAdRequest());
+        interstitial.LoadAd(getInterstitialAdRequest());
     }
 
-    AdRequest getInterstitialAdAdRequest()
+    AdRequest getInterstitialAdRequest()
     {
         return new AdRequest.Builder().Build();
     }

@@ -11,21 +11,18 @@ public class DashedHandler : MonoBehaviour
     public static Vector2[] getDashedPositionFromSprite(SpriteRenderer sr)
     {
 
-        PolygonCollider2D poly2 = sr.gameObject.AddComponent<PolygonCollider2D>();
+        PolygonCollider2D outline = sr.gameObject.AddComponent<PolygonCollider2D>();
 
-        Vector2[] temp = new Vector2[poly2.pathCount];
-        for (int i = 0; i < poly2.pathCount; i++)
+        Vector2[] centers = new Vector2[outline.pathCount];
+        for (int i = 0; i < outline.pathCount; i++)
         {
-            Vector2 p = pathCenterPoint(poly2.GetPath(i));
-            p = poly2.transform.TransformPoint(p);
-            temp[i] = p;
+            centers[i] = outline.transform.TransformPoint(pathCenterPoint(outline.GetPath(i)));
         }
         // DestroyImmediate removes the temporary collider right away, also in edit mode.
-        MonoBehaviour.DestroyImmediate(poly2);
+        DestroyImmediate(outline);
 
-        List<Vector2> list = new List<Vector2>(temp);
+        List<Vector2> list = new List<Vector2>(centers);
         List<Vector2> newList = new List<Vector2>();
-        Vector2[] outPut = new Vector2[list.Count];
 
         // Greedy ordering: start at the first dash, then repeatedly step to the nearest remaining
         // one.
@@ -87,18 +84,18 @@ public class DashedHandler : MonoBehaviour
 
                 if (availableList.Count > 0)
                 {
-                    float dis1 = Dis(lastPoint, availableList[0]);
-                    int index1 = 0;
+                    float availableDis = Dis(lastPoint, availableList[0]);
+                    int availableIndex = 0;
                     for (int i = 1; i < availableList.Count; i++)
                     {
-                        if (Dis(lastPoint, availableList[i]) < dis1)
+                        if (Dis(lastPoint, availableList[i]) < availableDis)
                         {
-                            index1 = i;
-                            dis1 = Dis(lastPoint, availableList[i]);
+                            availableIndex = i;
+                            availableDis = Dis(lastPoint, availableList[i]);
                         }
                     }
-                    newList.Add(availableList[index1]);
-                    list.Remove(availableList[index1]);
+                    newList.Add(availableList[availableIndex]);
+                    list.Remove(availableList[availableIndex]);
                 }
                 else
                 {
@@ -108,8 +105,7 @@ public class DashedHandler : MonoBehaviour
                 }
             }
         }
-        outPut = newList.ToArray();
-        return outPut;
+        return newList.ToArray();
     }
 
     /// <summary>

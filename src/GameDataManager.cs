@@ -105,15 +105,15 @@ public class GameDataManager : MonoBehaviour
     /// </summary>
     public int getChapterByLevelIndex(int levelIndex)
     {
-        int levelInstance = levelIndex;
+        int levelsLeft = levelIndex;
 
         for (int i = 1; i <= chapterAndLevels.Keys.Count; i++)
         {
-            levelInstance -= chapterAndLevels[i];
+            levelsLeft -= chapterAndLevels[i];
 
             // Subtracts chapter sizes until the result reaches zero. Level 23 gives 13, then 3,
             // then -7, so it is in chapter 3. A level above 100 returns -1.
-            if (levelInstance <= 0)
+            if (levelsLeft <= 0)
             {
                 return i;
             }
@@ -124,10 +124,10 @@ public class GameDataManager : MonoBehaviour
     /// <summary>
     /// 通过章节索引和该章节的关卡索引获取总关卡索引
     /// </summary>
-    public int getLevelIndexByChapteAndLevel(int chatper, int levelIndex)
+    public int getLevelIndexByChapterAndLevel(int chapterIndex, int levelIndex)
     {
         // Chapter 3, level 4 gives 21 + 4 - 1 = 24.
-        return getChapterFirstLevelIndex(chatper) + levelIndex - 1;
+        return getChapterFirstLevelIndex(chapterIndex) + levelIndex - 1;
     }
 
     /// <summary>
@@ -135,13 +135,13 @@ public class GameDataManager : MonoBehaviour
     /// </summary>
     public int getChapterFirstLevelIndex(int chapterIndex)
     {
-        int instance = 0;
+        int levelsBefore = 0;
         // Chapter 3 gives 10 + 10 + 1 = 21. Chapter 1 or lower gives 1.
         for (int i = 1; i < chapterIndex; i++)
         {
-            instance += chapterAndLevels[i];
+            levelsBefore += chapterAndLevels[i];
         }
-        return instance + 1;
+        return levelsBefore + 1;
     }
 
     public int getFirstUnpassLevel(int chapterIndex)

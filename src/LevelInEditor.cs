@@ -50,9 +50,9 @@ public class LevelInEditor : MonoBehaviour {
 
     public void updateCATSize()
     {
-        var scale = Adjustment.instance.characterScale;
-        var scale2 = Adjustment.instance.targetScale;
-        level.character.transform.localScale = new Vector3(scale, scale, scale);
-        level.target.transform.localScale = new Vector3(scale2, scale2, scale2);
+        var characterScale = Adjustment.instance.characterScale;
+        var targetScale = Adjustment.instance.targetScale;
+        level.character.transform.localScale = new Vector3(characterScale, characterScale, characterScale);
+        level.target.transform.localScale = new Vector3(targetScale, targetScale, targetScale);
     }
 }

@@ -179,22 +179,22 @@ public class Obstacle : MonoBehaviour
         switch (shape)
         {
             case ObstacleShape.Square:
-                SpriteRenderer render = gameObject.AddComponent<SpriteRenderer>();
-                render.sprite = squareSprite;
-                render.color = obstacleTypeToColor();
+                SpriteRenderer squareRenderer = gameObject.AddComponent<SpriteRenderer>();
+                squareRenderer.sprite = squareSprite;
+                squareRenderer.color = obstacleTypeToColor();
                 col = gameObject.AddComponent<BoxCollider2D>();
                 break;
             case ObstacleShape.Circle:
-                SpriteRenderer render2 = gameObject.AddComponent<SpriteRenderer>();
-                render2.sprite = circleSprite;
-                render2.color = obstacleTypeToColor();
+                SpriteRenderer circleRenderer = gameObject.AddComponent<SpriteRenderer>();
+                circleRenderer.sprite = circleSprite;
+                circleRenderer.color = obstacleTypeToColor();
                 col = gameObject.AddComponent<CircleCollider2D>();
 
                 break;
             case ObstacleShape.Polygon:
-                ColliderToMesh colToSpriteRender = gameObject.AddComponent<ColliderToMesh>();
-                colToSpriteRender.meshRendererMaterial = polygonMeshMaterial;
-                colToSpriteRender.color = obstacleTypeToColor();
+                ColliderToMesh colliderToMesh = gameObject.AddComponent<ColliderToMesh>();
+                colliderToMesh.meshRendererMaterial = polygonMeshMaterial;
+                colliderToMesh.color = obstacleTypeToColor();
                 // For Polygon, the collider is fetched rather than added, which relies on it being
                 // present.
                 col = gameObject.GetComponent<PolygonCollider2D>();
@@ -202,16 +202,15 @@ public class Obstacle : MonoBehaviour
                 // Builds a default triangle with a half-height of sin(60°), about 0.866, and a
                 // width of 2.
                 var vertices = new Vector2[3];
-                var tempH = (float)Math.Sin(Math.PI / 3);
-                vertices[0] = new Vector2(0, tempH);
-                vertices[1] = new Vector2(-1, -tempH);
-                vertices[2] = new Vector2(1, -tempH);
-                PolygonCollider2D cl2 = (PolygonCollider2D)col;
-                cl2.SetPath(0, vertices);
+                var halfHeight = (float)Math.Sin(Math.PI / 3);
+                vertices[0] = new Vector2(0, halfHeight);
+                vertices[1] = new Vector2(-1, -halfHeight);
+                vertices[2] = new Vector2(1, -halfHeight);
+                ((PolygonCollider2D)col).SetPath(0, vertices);
                 break;
             case ObstacleShape.Custom:
-                SpriteRenderer render3 = gameObject.AddComponent<SpriteRenderer>();
-                render3.color = obstacleTypeToColor();
+                SpriteRenderer customRenderer = gameObject.AddComponent<SpriteRenderer>();
+                customRenderer.color = obstacleTypeToColor();
                 col = gameObject.AddComponent<PolygonCollider2D>();
                 break;
         }
@@ -240,9 +239,9 @@ public class Obstacle : MonoBehaviour
         switch (preShape)
         {
             case ObstacleShape.Polygon:
-                ColliderToMesh col = GetComponent<ColliderToMesh>();
-                col.color = obstacleTypeToColor();
-                col.draw();
+                ColliderToMesh colliderToMesh = GetComponent<ColliderToMesh>();
+                colliderToMesh.color = obstacleTypeToColor();
+                colliderToMesh.draw();
                 break;
             default:
                 GetComponent<SpriteRenderer>().color = obstacleTypeToColor();

@@ -12,9 +12,9 @@ public class ObstacleFixedPoint : MonoBehaviour {
         // The editor sprite is hidden and replaced by a shared prefab sprite, drawn centred on
         // this object.
         GetComponent<SpriteRenderer>().enabled = false;
-        var temp = Instantiate<GameObject>(FixSprite.instance.ObstacleFixedPointSprite, this.transform);
-        temp.transform.localPosition = Vector3.zero;
-        temp.SetActive(true);
+        var pinSprite = Instantiate(FixSprite.instance.ObstacleFixedPointSprite, this.transform);
+        pinSprite.transform.localPosition = Vector3.zero;
+        pinSprite.SetActive(true);
     }
     void Start () {
         hingeJoint2D.connectedBody = targetRigidbody2D;

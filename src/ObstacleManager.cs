@@ -39,8 +39,7 @@ public class ObstacleManager : MonoBehaviour {
     {
         if (obstacles.ContainsKey(type))
         {
-            var tempGreens = obstacles[type];
-            foreach (var item in tempGreens)
+            foreach (var item in obstacles[type])
             {
                 var rigidBody = item.GetComponent<Rigidbody2D>();
                 if (rigidBody == null)

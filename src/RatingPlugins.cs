@@ -17,12 +17,12 @@ public class RatingPlugins : MonoBehaviour
     [RuntimeInitializeOnLoadMethod]
     static void InitRatingPlugins()
     {
-        GameObject RatingObj = new GameObject();
-        DontDestroyOnLoad(RatingObj);
-        RatingObj.name = "RatingPlugins";
-        _instance = RatingObj.AddComponent<RatingPlugins>();
+        GameObject ratingObj = new GameObject();
+        DontDestroyOnLoad(ratingObj);
+        ratingObj.name = "RatingPlugins";
+        _instance = ratingObj.AddComponent<RatingPlugins>();
         _instance.ratingCanvas = Instantiate(Resources.Load<GameObject>("RatingCanvas"));
-        _instance.ratingCanvas.transform.SetParent(RatingObj.transform);
+        _instance.ratingCanvas.transform.SetParent(ratingObj.transform);
     }
     public GameObject ratingCanvas;
 

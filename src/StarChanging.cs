@@ -17,13 +17,10 @@ public class StarChanging : MonoBehaviour {
 
     void Start () {
         Stars=new GameObject[5];
-        int index = 0;
         // Children 5 to 9 are the stars, in order, so this object needs at least ten children.
         for(int i = 5; i < 10; i++)
         {
-            GameObject tep = transform.GetChild(i).gameObject;
-            Stars[index] = tep;
-            index++;
+            Stars[i - 5] = transform.GetChild(i).gameObject;
         }
         OKBtn.interactable = false;
     }

@@ -52,7 +52,7 @@ public class RuleTests
         Assert.Equal(3, data.getChapterByLevelIndex(23));
         Assert.Equal(10, data.getChapterByLevelIndex(100));
         Assert.Equal(-1, data.getChapterByLevelIndex(101));
-        Assert.Equal(24, data.getLevelIndexByChapteAndLevel(3, 4));
+        Assert.Equal(24, data.getLevelIndexByChapterAndLevel(3, 4));
         Assert.Equal(1, data.getFirstUnpassChapter());
         for (int i = 1; i <= 13; i++)
         {

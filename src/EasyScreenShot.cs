@@ -28,9 +28,7 @@ public class EasyScreenShot : MonoBehaviour
     /// </summary>
     public static long getTimestamp()
     {
-        long t = (long)DateTime.UtcNow.Subtract(
-          new System.DateTime(1970, 1, 1)).TotalMilliseconds;
-        return t;
+        return (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalMilliseconds;
     }
 
     /// <summary>

@@ -180,8 +180,7 @@ public class GameDataManager : MonoBehaviour
 
     public void setGameSound(bool valid)
     {
-        int a = valid ? 1 : 0;
-        CustomPlayerPrefs.SetInt(KEY_GAME_SOUND, a);
+        CustomPlayerPrefs.SetInt(KEY_GAME_SOUND, valid ? 1 : 0);
     }
 
     public bool getGameSound()
@@ -192,8 +191,7 @@ public class GameDataManager : MonoBehaviour
 
     public void setGameMusic(bool valid)
     {
-        int a = valid ? 1 : 0;
-        CustomPlayerPrefs.SetInt(KEY_GAME_MUSIC, a);
+        CustomPlayerPrefs.SetInt(KEY_GAME_MUSIC, valid ? 1 : 0);
     }
 
     public bool getGameMusic()
@@ -223,8 +221,7 @@ public class GameDataManager : MonoBehaviour
 
     public void setHasShowRate(bool has)
     {
-        int a = has ? 1 : 0;
-        CustomPlayerPrefs.SetInt(KEY_HAS_SHOW_RATE, a);
+        CustomPlayerPrefs.SetInt(KEY_HAS_SHOW_RATE, has ? 1 : 0);
     }
 
     public bool hasShowRate()
@@ -234,8 +231,7 @@ public class GameDataManager : MonoBehaviour
 
     public void setNeedRate(bool need)
     {
-        int a = need ? 1 : 0;
-        CustomPlayerPrefs.SetInt(KEY_NEED_RATE, a);
+        CustomPlayerPrefs.SetInt(KEY_NEED_RATE, need ? 1 : 0);
     }
 
     public bool needRate()

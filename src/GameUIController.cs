@@ -44,11 +44,7 @@ public class GameUIController : MonoBehaviour {
     void Start () {
         inkController.onInkUsing = onInkUsing;
         // A demo level name replaces the usual "Level N" label.
-        if (dealDemo())
-        {
-            // do nothing
-        }
-        else
+        if (!dealDemo())
         {
             levelLable.text = "Level " + GameDataManager.instance.getLevelForGameScene();
         }
@@ -214,14 +210,11 @@ public class GameUIController : MonoBehaviour {
 
     bool dealDemo()
     {
-        // The ternary fallback below is never reached, because this check has already ruled out an
-        // empty name.
         if (!string.IsNullOrEmpty(Demo.Level.targetLevelName))
         {
-            string name = string.IsNullOrEmpty(Demo.Level.targetLevelName) ? "Level_666" : Demo.Level.targetLevelName;
             // The name is expected to look like "Prefix_Number". A name with no underscore throws
             // on parts[1].
-            string[] parts = name.Split(new char[] { '_' });
+            string[] parts = Demo.Level.targetLevelName.Split(new char[] { '_' });
             levelLable.text = parts[0] + " " + parts[1];
             return true;
         }

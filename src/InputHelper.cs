@@ -49,7 +49,7 @@ public class InputHelper
             }
         }
 
-        if (Input.GetMouseButton(0) && fixMouseBegan == true)
+        if (Input.GetMouseButton(0) && fixMouseBegan)
         {
             Vector3 position = getCurrentMousePosition();
             onUserTouchMove(position);
@@ -62,7 +62,7 @@ public class InputHelper
             fixMouseBegan = true;
         }
 
-        if (Input.GetMouseButtonUp(0) && fixMouseBegan == true)
+        if (Input.GetMouseButtonUp(0) && fixMouseBegan)
         {
             Vector3 position = getCurrentMousePosition();
             onUserTouchUp(position);
@@ -166,8 +166,6 @@ public class InputHelper
 
     public static long getTimestamp()
     {
-        long t = (long)DateTime.UtcNow.Subtract(
-          new System.DateTime(1970, 1, 1)).TotalMilliseconds;
-        return t;
+        return (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalMilliseconds;
     }
 }

@@ -37,7 +37,7 @@ public class Level : MonoBehaviour {
         Destroy(characterPosition.gameObject);
         Destroy(targetPosition.gameObject);
 
-        tutorialSetting.penPicture = Instantiate<GameObject>(tutorialPen);
+        tutorialSetting.penPicture = Instantiate(tutorialPen);
 
 
         setView();

@@ -18,6 +18,6 @@ public class PenController : MonoBehaviour
     {
         Debug.Log("moveto finish from pen!");
         // Increments the shared animation index and passes the new value to the next move.
-        StartCoroutine(moveToEnd(TutorialSetting.currentAniIndex = TutorialSetting.currentAniIndex + 1));
+        StartCoroutine(moveToEnd(++TutorialSetting.currentAniIndex));
     }
 }

@@ -121,8 +121,8 @@ namespace StartScene
         void initRating()
         {
             // Callbacks are rebound on every click, replacing any handlers set earlier.
-            RatingPanelManager.Instance.ratingBtnClick = new OnRatingOkBtnClick(onRate);
-            RatingPanelManager.Instance.ratingClose = new OnRatingClose(onRatingClose);
+            RatingPanelManager.Instance.ratingBtnClick = onRate;
+            RatingPanelManager.Instance.ratingClose = onRatingClose;
         }
 
         public void onRatingClose()
@@ -141,15 +141,12 @@ namespace StartScene
             else if (starCount <= 4)
             {
             }
-            else
+            else if (starCount == 5)
             {
                 // Only five stars opens the store page; three and four stars leave the prompt
                 // enabled.
-                if (starCount == 5)
-                {
-                    Application.OpenURL(GameConfig.GAME_APPSTORE_URL);
-                    GameDataManager.instance.setNeedRate(false);
-                }
+                Application.OpenURL(GameConfig.GAME_APPSTORE_URL);
+                GameDataManager.instance.setNeedRate(false);
             }
         }
 

@@ -1,5 +1,5 @@
 // The console player: does what Unity's player would (the scenes and prefabs, built in code, and the device
-// input, read from stdin) so the game's own scripts run. Usage: see design.md, "The example's commands".
+// input, read from stdin) so the game's own scripts run. Usage: see README.md, "Playing from the console".
 using System;
 using System.Collections;
 using System.Collections.Generic;

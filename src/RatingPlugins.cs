@@ -11,7 +11,7 @@ public class RatingPlugins : MonoBehaviour
         }
     }
     /// <summary>
-    /// Creates the persistent rating object before the first scene loads. It requires a
+    /// Creates the persistent rating object once the first scene has loaded. It requires a
     /// RatingCanvas prefab under Resources.
     /// </summary>
     [RuntimeInitializeOnLoadMethod]

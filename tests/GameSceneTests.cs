@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 8-18: the game scene, through the example's own scenes and commands.</summary>
+/// <summary>The game scene, through the example's own scenes and commands.</summary>
 public class GameSceneTests
 {
     static string text(string name) { return Play.Get<Text>(name).text; }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on (jobs.md 19-21 and the parts of 8-16 that need no scene).</summary>
+/// <summary>The rules the scenes rest on, tested without a scene.</summary>
 public class RuleTests
 {
     static float area(Vector2[] p, int a, int b, int c)

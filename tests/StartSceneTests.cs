@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-7: the Start scene, through the example's own scene and commands.</summary>
+/// <summary>The Start scene, through the example's own scene and commands.</summary>
 public class StartSceneTests
 {
     [Fact]
